@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class AutoLanguajeText : MonoBehaviour {
+    public string enString;
+    public string esString;
+    public string itString;
+    public string ptString;
+
+    /// <summary>
+    /// Runs once. Removing the component afterwards means a later change of system language is not
+    /// applied.
+    /// </summary>
+    private void Start () {
+        TextMesh text = GetComponent<TextMesh>();
+        switch (Application.systemLanguage) {
+            case SystemLanguage.Spanish: text.text = esString; break;
+            case SystemLanguage.Portuguese: text.text = ptString; break;
+            case SystemLanguage.Italian: text.text = itString; break;
+            // Any language other than these three falls back to English.
+            default: text.text = enString; break;
+        }
+        
+        // Destroys only this component; the GameObject and its TextMesh stay.
+        Destroy(this);
+    }
+}

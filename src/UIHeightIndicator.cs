@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class UIHeightIndicator : MonoBehaviour
+{
+	private float value; 	//posição da seta
+    private float velocity;
+    private UnityEngine.UI.Slider slider;
+    public float smoothTime = 0.5f;
+    private Vector3 accelerometerZeroRef = new Vector3(0, 0, -1);
+
+    public void Awake()
+    {
+        slider = GetComponent<UnityEngine.UI.Slider>();
+    }
+
+    public void Update()
+    {
+        // Dividing by 0.5 maps a height of 0.5 to a full slider, assuming the slider's default 0
+        // to 1 range.
+        slider.value = CardShootHeigth.Instance.GetValue() / 0.5f;
+    }
+
+    public void Hide()
+    {
+
+    }
+
+    public void Show()
+    {
+
+    }
+
+    public void ResetAccelerometerRefPosition()
+    {
+        accelerometerZeroRef = Input.acceleration;
+
+    }
+
+
+}
