@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Card dragged and flicked by touch. On release it always throws, at a fixed average speed of
 /// AUTO_FORCE, with the launch height taken from device tilt.
 /// </summary>
-public class CardAutoShoot : MonoBehaviour {
+public class CardAutoShoot : Card {
     public Vector3 rotSpeed;
     public float maxSpeed;
     public float SPAW_NEXT_CARD_TIME = 1.4f; //tiempo que tarda en generarse una nueva carta
@@ -27,7 +27,6 @@ public class CardAutoShoot : MonoBehaviour {
     private CardPhysicsControl physicsControl;
 
     private Vector3 smoothDampRef;
-    private Vector3 accelerometerZeroRef;
 
     public void Awake() {
         gen = GameObject.Find("CardsGenerator").GetComponent<CardsGenerator>();
@@ -189,10 +188,6 @@ public class CardAutoShoot : MonoBehaviour {
 
         // Scoring waits 2.5 s for the card to land.
         Invoke("ShowScore", 2.5f);
-    }
-
-    public void ResetAccelerometerRefPosition(Vector3 accel) {
-        accelerometerZeroRef = accel;
     }
 
     public void ShowScore() {

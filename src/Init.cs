@@ -7,6 +7,7 @@ public class Init : MonoBehaviour {
 	/// </summary>
 	public static int[] GT_COINS = new int [] { 1, 3 };
 	public static int[] GT_CHALLENGE = new int [] { 4, 6 };
+	public static int[] GT_MULTIPLAYER = new int [] { 7, 9 };
 	
 	public void Awake(){
 		// Keeps this object alive across the level loads below.
@@ -22,15 +23,16 @@ public class Init : MonoBehaviour {
 	public void Initialize(string gametype){
 		
 		// Any other gametype loads no level.
-		if(gametype == "slide_challenge") // CHALLENGE
+		if(gametype == "slide_challenge" || gametype == "slide_multiplayer") // CHALLENGE, MULTIPLAYER
 		{
+			int[] range = (gametype == "slide_challenge") ? GT_CHALLENGE : GT_MULTIPLAYER;
 			// We load the player's texture
 			SingletonMonoBehaviour<GameConfig>.Instance.LoadPlayerCardTexture();
 			
 			if(SingletonMonoBehaviour<GameConfig>.Instance.scenaryNumber == 0)
-				Application.LoadLevel( Random.Range(GT_CHALLENGE[0], GT_CHALLENGE[1] + 1) );
+				Application.LoadLevel( Random.Range(range[0], range[1] + 1) );
 			else
-				Application.LoadLevel( GT_CHALLENGE[0] + SingletonMonoBehaviour<GameConfig>.Instance.scenaryNumber - 1 );
+				Application.LoadLevel( range[0] + SingletonMonoBehaviour<GameConfig>.Instance.scenaryNumber - 1 );
 		}
 		else if(gametype == "slide_coins") // COINS
 		{

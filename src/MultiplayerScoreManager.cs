@@ -23,6 +23,8 @@ public class MultiplayerScoreManager : ScoreManager {
 	
 	private NetHelper net;
 	
+	private ScoreIndicator scoreIndicator;
+	
 	// Use this for initialization
 	public void Awake () {
 		net = GameObject.Find ("NetHelper").GetComponent<NetHelper>();
@@ -30,6 +32,7 @@ public class MultiplayerScoreManager : ScoreManager {
 		rivalScoreUI = GameObject.Find ("Canvas/RivalScore").GetComponent<UINumber>();
 		epShow = GameObject.Find ("Main Camera/ExtraPoints").GetComponent<PrizeShow>();
 		reference = GameObject.Find("LevelModel/WallPositionReference").GetComponent<ReferenceObjectDistance>();
+		scoreIndicator = GameObject.Find("ScoreIndicator").GetComponent<ScoreIndicator>();
 	}
 	
 	public override int AddPlayerScore(Vector3 position, int extraPoints){
@@ -43,6 +46,7 @@ public class MultiplayerScoreManager : ScoreManager {
 		if(epShow!=null&&extraPoints>0)
 			epShow.Play("+"+extraPoints.ToString());
 		playerScore += pointsBeforeRound;
+		scoreIndicator.AddScore(pointsBeforeRound - extraPoints, extraPoints);
 		//Update UI
 		playerScoreUI.Number = (playerScore);
 		
@@ -50,6 +54,7 @@ public class MultiplayerScoreManager : ScoreManager {
 	}
 	
 	public override int AddPlayerFailScore(){
+		scoreIndicator.AddScore(0);
 		return 0;
 	}
 	
@@ -121,6 +126,7 @@ public class MultiplayerScoreManager : ScoreManager {
 			}
 			else{
 				//Tiebreak
+				scoreIndicator.SetTiebreak();
 				GameObject.Find("CardsGenerator").GetComponent<MultiplayerCardsGenerator>().TiebreakCard();
 				GameObject.Find("RivalCardsManager").GetComponent<RivalCardControl>().TiebreakCard();
 			}
@@ -134,6 +140,7 @@ public class MultiplayerScoreManager : ScoreManager {
 		jsonCredentials["clientHash"] = net.ClientHash;
 		jsonCredentials["errorCode"] = new JSONData(0);
 		jsonCredentials["displayMsg"] = "No message";
+		scoreIndicator.ShowFinalScore();
 		if(win){
 			Camera.main.gameObject.SendMessage("OnGameWin");
 			jsonCredentials["winGame"] = new JSONData(true);

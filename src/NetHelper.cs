@@ -118,6 +118,13 @@ public class NetHelper : MonoBehaviour
 	public void SetInitialCredentials(string info)
 	{
 		SimpleJSON.JSONClass jSONClass = (SimpleJSON.JSONClass)SimpleJSON.JSON.Parse(info);
+		this.readJSON = jSONClass;
+		this.writeJSON = (SimpleJSON.JSONClass)SimpleJSON.JSON.Parse(info);
+		this.readMsgWSURL = (string)jSONClass["readMsgWSURL"];
+		this.writeMsgWSURL = (string)jSONClass["writeMsgWSURL"];
+		// The player's card picture is loaded by GameConfig.
+		base.StartCoroutine(this.LoadCardsTextures(null, (string)jSONClass["rivalCardImageURL"]));
+		base.StartCoroutine(this.LoadAvatarTextures((string)jSONClass["playerAvatarURL"], (string)jSONClass["rivalAvatarURL"]));
 		// ToString on a string node includes the quotes, hence the quoted literal. The (string)
 		// casts below give the bare value.
 		if (jSONClass["gameType"].ToString() == "\"slide_coins\"")

@@ -15,6 +15,7 @@ public class ScoreIndicator : MonoBehaviour {
         scores[0] = transform.Find("Score01").GetComponent<CardScore>();
         scores[1] = transform.Find("Score02").GetComponent<CardScore>();
         scores[2] = transform.Find("Score03").GetComponent<CardScore>();
+        foreach (CardScore cardScore in scores) cardScore.SetPosition(cardScore.transform.position);
     }
 
     public bool AddScore(int score, int extraPoints = 0) {

@@ -22,12 +22,12 @@ public class UIHeightIndicator : MonoBehaviour
 
     public void Hide()
     {
-
+        gameObject.SetActive(false);
     }
 
     public void Show()
     {
-
+        gameObject.SetActive(true);
     }
 
     public void ResetAccelerometerRefPosition()
