@@ -19,11 +19,13 @@ public static class Program
 		if (!File.Exists(path)) path = Path.Combine(AppContext.BaseDirectory, path);
 		if (!File.Exists(path))
 		{
-			Console.Error.WriteLine("usage: Host SETTINGS.json (no such file: " + args[0] + ")");
+			Console.Error.WriteLine("usage: Host SETTINGS.json (no such file: " + path + ")");
 			return 1;
 		}
 		SlideUnityActivity.Settings = File.ReadAllText(path);
-		SlideUnityActivity.Close = () => { Engine.Output("closeGame: the app closes the game"); quit = true; };
+		Engine.PlayerPrefsPath = Path.Combine(AppContext.BaseDirectory, "host.playerprefs");
+		Action close = SlideUnityActivity.Close;
+		SlideUnityActivity.Close = () => { close(); quit = true; };
 		Levels.Register();
 		Application.LoadLevel(0);
 		new Thread(() =>

@@ -75,6 +75,11 @@ namespace UnityEngine
 			foreach (Component k in g.components)
 			{
 				var kc = (Component)k.MemberwiseClone();
+				// As Unity serializes only public fields, a game script's private fields start from their initial values.
+				object fresh = null;
+				for (Type t = k.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						f.SetValue(kc, f.GetValue(fresh ??= Activator.CreateInstance(k.GetType())));
 				if (kc is MonoBehaviour b) b.awoken = b.started = false;
 				c.components.Add(kc);
 				map[k] = kc;
