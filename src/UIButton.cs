@@ -26,8 +26,14 @@ public class UIButton : UIComponent
 		this.bounce = bounce;
 	}
 
+	/// <summary>
+	/// Called once a GUI pass; the fade and the bounce advance here, as UIToggle draws its pressed
+	/// texture without the base Draw.
+	/// </summary>
 	virtual public bool IsPressed()
 	{
+		alpha = Mathf.Clamp01(alpha + (shown ? 1 : -1) * Time.deltaTime / FADE_TIME);
+		bounceTime = Mathf.Clamp01(bounceTime + Time.deltaTime / FADE_TIME);
 		if (!shown || !GUI.Button(GetRect(), "", style)) return false;
 
 		bounceTime = 0;
@@ -37,8 +43,6 @@ public class UIButton : UIComponent
 
 	override public void Draw()
 	{
-		alpha = Mathf.Clamp01(alpha + (shown ? 1 : -1) * Time.deltaTime / FADE_TIME);
-		bounceTime = Mathf.Clamp01(bounceTime + Time.deltaTime / FADE_TIME);
 		GUI.color = new Color(1, 1, 1, alpha);
 		GUI.DrawTexture(GetRect(), texture);
 	}

@@ -51,6 +51,8 @@ public static class Program
 			int sleep = (int)(frame * 1000 / 60 - clock.ElapsedMilliseconds);
 			if (sleep > 0) Thread.Sleep(sleep);
 		}
+		// Unity saves PlayerPrefs when the application quits.
+		PlayerPrefs.Save();
 		return 0;
 	}
 
