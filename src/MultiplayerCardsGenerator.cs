@@ -36,6 +36,10 @@ public  class MultiplayerCardsGenerator : CardsGenerator {
 	
 	
 	public void NewCard(){
+		if(tiebreak){
+			scoreManager.PlayerFinish();
+			return;
+		}
 		if(deckSize!=0){
 			deckSize--;
 			

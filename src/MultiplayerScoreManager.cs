@@ -80,9 +80,8 @@ public class MultiplayerScoreManager : ScoreManager {
 		
 		rivalCards++;
 		
-		// Scored and failed throws both count. The test is equality, so a later tiebreak throw
-		// does not trigger it again.
-		if(rivalCards == SingletonMonoBehaviour<GameConfig>.Instance.numberOfCards){
+		// Scored and failed throws both count, and so does a later tiebreak throw.
+		if(rivalCards >= SingletonMonoBehaviour<GameConfig>.Instance.numberOfCards){
 			rivalThrowAllCards = true;
 			GameObject.Find("RivalCardsManager").GetComponent<RivalCardControl>().OnGameFinish();
 			Invoke("CheckGameFinish", 1.5f);
@@ -94,7 +93,7 @@ public class MultiplayerScoreManager : ScoreManager {
 	public int AddRivalFailScore(){
 		rivalCards++;
 		
-		if(rivalCards == SingletonMonoBehaviour<GameConfig>.Instance.numberOfCards){
+		if(rivalCards >= SingletonMonoBehaviour<GameConfig>.Instance.numberOfCards){
 			rivalThrowAllCards = true;
 			GameObject.Find("RivalCardsManager").GetComponent<RivalCardControl>().OnGameFinish();
 			Invoke("CheckGameFinish", 1.5f);
@@ -113,7 +112,7 @@ public class MultiplayerScoreManager : ScoreManager {
 	}
 	
 	private void CheckGameFinish(){
-		if(playerThrowAllCards && rivalThrowAllCards){
+		if(playerThrowAllCards && rivalThrowAllCards && scoreIndicator.AllScoresShowed()){
 			// Drops any other pending check so the outcome is not decided twice.
 			CancelInvoke();
 			if( playerScore > rivalScore ){
@@ -126,6 +125,8 @@ public class MultiplayerScoreManager : ScoreManager {
 			}
 			else{
 				//Tiebreak
+				playerThrowAllCards = false;
+				rivalThrowAllCards = false;
 				scoreIndicator.SetTiebreak();
 				GameObject.Find("CardsGenerator").GetComponent<MultiplayerCardsGenerator>().TiebreakCard();
 				GameObject.Find("RivalCardsManager").GetComponent<RivalCardControl>().TiebreakCard();

@@ -25,7 +25,7 @@ public class PlayTests
 	}
 
 	// Frames at about real time, for the requests to the service.
-	static bool Await(System.Func<bool> done) => Engine.RunUntil(() => { System.Threading.Thread.Sleep(15); return done(); }, 5);
+	static bool Await(System.Func<bool> done) => Engine.RunUntil(() => { System.Threading.Thread.Sleep(15); return done(); }, 20);
 	static bool Shown(string path) => GameObject.Find(path) != null;
 	static bool Playing(string sound) => GameObject.Find("Main Camera/SoundSystem/" + sound).audio.isPlaying;
 	static string Mesh(string path) => Play.Find<TextMesh>(path).text;
