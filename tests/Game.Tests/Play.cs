@@ -19,7 +19,7 @@ static class Play
 	{
 		Engine.Reset();
 		SlideUnityActivity.Reset();
-		Engine.PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "game-tests.playerprefs");
+		Engine.PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".playerprefs");
 		SlideUnityActivity.Settings = settings.ToString();
 		Levels.Register();
 		Application.LoadLevel(0);

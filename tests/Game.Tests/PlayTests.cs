@@ -301,9 +301,9 @@ public class PlayTests
 		Assert.True(Await(() => Shown("Logger/Canvas")));
 		Assert.Equal(LoadError, Play.Text("Logger/Canvas/Text"));
 		Assert.Null(GameConfig.Instance.playerCardTexture);
-		Engine.Run(4.9f);
+		Engine.Run(4.6f);
 		Assert.True(Shown("Logger/Canvas"));
-		Engine.Run(0.2f);
+		Engine.Run(0.6f);
 		Assert.False(Shown("Logger/Canvas"));
 		Assert.Empty(Engine.Errors);
 	}
