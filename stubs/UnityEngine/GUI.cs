@@ -46,7 +46,5 @@ namespace UnityEngine
 		public static void Label(Rect r, string text, GUIStyle style) { Label(r, text); }
 		public static bool Button(Rect r, string text) { Add("Button", r, "\"" + text + "\""); return Clicked(r); }
 		public static bool Button(Rect r, string text, GUIStyle style) => Button(r, text);
-		public static bool Button(Rect r, Texture t) { Add("Button", r, Name(t)); return Clicked(r); }
-		public static bool Button(Rect r, Texture t, GUIStyle style) => Button(r, t);
 	}
 }

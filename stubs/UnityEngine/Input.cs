@@ -15,7 +15,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Touch[] touches => (Touch[])Engine.touches.Clone();
-		public static int touchCount => Engine.touches.Length;
 		public static Vector3 acceleration => Engine.acceleration;
 	}
 
@@ -61,6 +60,5 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Output(message == null ? "Null" : message.ToString()); }
-		public static void LogError(object message) { Engine.Output("Error: " + message); }
 	}
 }

@@ -123,7 +123,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public Renderer renderer => GetComponent<Renderer>();
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public Collider collider => GetComponent<Collider>();
@@ -188,21 +187,8 @@ namespace UnityEngine
 			get { return _parent; }
 			set { _parent?.children.Remove(this); _parent = value; value?.children.Add(this); }
 		}
-		public Vector3 localPosition
-		{
-			get { return _parent == null ? position : Div(Quaternion.Inverse(_parent.rotation) * (position - _parent.position), _parent.localScale); }
-			set { position = _parent == null ? value : _parent.position + _parent.rotation * Vector3.Scale(value, _parent.localScale); }
-		}
-		static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
-		public Quaternion localRotation
-		{
-			get { return _parent == null ? rotation : Quaternion.Inverse(_parent.rotation) * rotation; }
-			set { rotation = _parent == null ? value : _parent.rotation * value; }
-		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward => rotation * Vector3.forward;
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		public Transform Find(string path)

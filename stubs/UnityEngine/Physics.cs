@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject;
 		public Collider collider;
-		public Transform transform => gameObject.transform;
 	}
 
 	public class Collider : Component
