@@ -139,7 +139,7 @@ public class CardScore : MonoBehaviour {
     private void Showing() {
         animTime += Time.deltaTime/showingAnimTime;
 
-        transform.localScale = Vector3.one * showScoreAnim.Evaluate(animTime);
+        transform.localScale = Vector3.one * showScoreAnim.Evaluate(animTime * showingAnimTime);
 
         if (animTime >= 1) {
             this.enabled = false;
@@ -163,7 +163,7 @@ public class CardScore : MonoBehaviour {
 
     private void ChangingHide() {
         // With changingAnimTime 0.8, animTime rises 0.625 per second. The text swaps once animTime
-        // reaches 0.5*changingAnimTime (0.4).
+        // reaches 0.5, where alpha is 0.
         animTime += 0.5f*Time.deltaTime/changingAnimTime;
 
         Color col = renderer.material.color;
@@ -171,7 +171,7 @@ public class CardScore : MonoBehaviour {
         col.a = Mathf.Lerp(1, 0, animTime*2);
         renderer.material.color = col;
 
-        if (animTime >= 0.5f*changingAnimTime) {
+        if (animTime >= 0.5f) {
             state = State.CHANGING_SHOW;
 
             // The text is swapped during the fade so the new value appears as it fades back in.

@@ -58,7 +58,7 @@ public class HoldingCardEffect : MonoBehaviour {
 
 	private void RotateCard()
 	{
- 		transform.rotation  = Quaternion.Lerp(iniRotation, Quaternion.Euler(iniRotation.x, -120f, -180f), Mathf.Pow(rotateTime, 2f));
+ 		transform.rotation  = Quaternion.Lerp(iniRotation, Quaternion.Euler(iniRotation.eulerAngles.x, -120f, -180f), Mathf.Pow(rotateTime, 2f));
 		
 		if (Mathf.Pow(rotateTime, 2f) > 1.5f) {
 			rotateTime = 0;

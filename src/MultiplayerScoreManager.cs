@@ -116,11 +116,9 @@ public class MultiplayerScoreManager : ScoreManager {
 			// Drops any other pending check so the outcome is not decided twice.
 			CancelInvoke();
 			if( playerScore > rivalScore ){
-				Camera.main.gameObject.SendMessage("OnGameWin");
 				GameFinish(true);
 			}
 			else if( playerScore < rivalScore ){
-				Camera.main.gameObject.SendMessage("OnGameLose");
 				GameFinish(false);
 			}
 			else{

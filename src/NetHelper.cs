@@ -31,7 +31,7 @@ public class NetHelper : MonoBehaviour
 
 	/// <summary>
 	/// Shared by SendPosition and SendMessage, so failures of either count toward the same limit of
-	/// 5.
+	/// 5. A successful send starts the count again.
 	/// </summary>
 	private int sendAttempts;
 
@@ -288,13 +288,18 @@ public class NetHelper : MonoBehaviour
 				}
 				GameObject.Find("Logger").GetComponent<UILogger>().Log("Error al enviar mensaje: " + response.ToString());
 			}
+			else
+			{
+				this.sendAttempts = 0;
+			}
 		}
 	}
 
 	/// <summary>
 	/// Polls once for the rival's throw. An empty body counts as a failed attempt, like a transport
 	/// error. Code 5005 shows the opponent-leave popup before ending the game. Any other nonzero
-	/// code except 5000 ends the game with the service's code and message.
+	/// code except 5000 ends the game with the service's code and message. Any answer of the service
+	/// starts the count of failed attempts again.
 	/// </summary>
 	public IEnumerator RecivePosition(Action<Vector3> callback)
 	{
@@ -329,6 +334,7 @@ public class NetHelper : MonoBehaviour
 		else
 		{
 			SimpleJSON.JSONClass response = (SimpleJSON.JSONClass)SimpleJSON.JSON.Parse(Encoding.UTF8.GetString(postRead.bytes));
+			this.receiveAttempts = 0;
 			if (response["errorCode"].AsInt != 0)
 			{
 				if (response["errorCode"].AsInt == 5000)
@@ -407,6 +413,7 @@ public class NetHelper : MonoBehaviour
 			}
 			else
 			{
+				this.sendAttempts = 0;
 				callback();
 			}
 		}
@@ -448,6 +455,7 @@ public class NetHelper : MonoBehaviour
 		else
 		{
 			SimpleJSON.JSONClass response = (SimpleJSON.JSONClass)SimpleJSON.JSON.Parse(Encoding.UTF8.GetString(postRead.bytes));
+			this.receiveAttempts = 0;
 			if (response["errorCode"].AsInt != 0)
 			{
 				if (response["errorCode"].AsInt == 5000)

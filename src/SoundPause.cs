@@ -27,7 +27,7 @@ public class SoundPause : MonoBehaviour {
 
         if (audio.volume <= 0) {
             audio.Stop();
-            // Restored here because Play never sets the volume.
+            // Restored for the next Play.
             audio.volume = 1;
             this.enabled = false;
         }
@@ -53,7 +53,8 @@ public class SoundPause : MonoBehaviour {
     }
 
     public void Play(float delay) {
-        // Cancels any fade in progress, which would otherwise fade the new playback.
+        // Cancels any fade in progress, which would otherwise fade the new playback, and undoes it.
+        if (this.enabled) audio.volume = 1;
         this.enabled = false;
 
         delayTime = delay;

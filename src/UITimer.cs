@@ -13,7 +13,7 @@ public class UITimer : MonoBehaviour {
     }
 
 	protected void Update() {
-        time -= Time.deltaTime;
+        time = Mathf.Max(0, time - Time.deltaTime);
         UpdateText();
 	}
 

@@ -25,7 +25,7 @@ public class YouLose : MonoBehaviour {
 
     public void OnGUI()
     {
-        Color prevColor = GUI.contentColor;
+        Color prevColor = GUI.color;
         GUI.color = new Color(prevColor.r, prevColor.g, prevColor.b, alpha);
         GUI.DrawTexture(new Rect(0, Screen.height/2 - Screen.width / 4, Screen.width, Screen.width / 4.37f), texture);
         GUI.color = prevColor;

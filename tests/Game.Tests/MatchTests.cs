@@ -62,6 +62,14 @@ public class MatchTests
 	static int Points(string slot) => slot.Replace("</size></color>", "").Split("<color=#ffd800><size=20>+").Sum(int.Parse);
 	static bool Banner<T>() where T : Behaviour => Play.Find<T>("Main Camera").enabled;
 
+	// Counts the results that reach the camera.
+	public class Results : MonoBehaviour
+	{
+		public int count;
+		public void OnGameWin() { count++; }
+		public void OnGameLose() { count++; }
+	}
+
 	static void Tap(string what)
 	{
 		float[] r = Engine.Draws.Last(d => d.Contains(what)).Split(' ')[1].Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
@@ -77,6 +85,7 @@ public class MatchTests
 		{
 			server.Start();
 			Begin(port);
+			Results results = Camera.main.gameObject.AddComponent<Results>();
 			Engine.Step();
 			Assert.Contains(Engine.Draws, d => d.StartsWith("DrawTexture 10,10,") && d.Contains(" avatar1 "));
 			Assert.Contains(Engine.Draws, d => d.Contains(" avatar2 "));
@@ -113,6 +122,7 @@ public class MatchTests
 			Assert.True(Vector3.Distance(new Vector3(0, 0, best.z - 3), GameObject.Find("FinalCameraPos").transform.position) < 0.001f);
 			Assert.True(Vector3.Distance(new Vector3(0, 0, best.z - 3), GameObject.Find("Main Camera").transform.position) < 0.1f);
 			Assert.Equal(total.ToString(), Slot(1));
+			Assert.Equal(1, results.count);
 			Assert.Empty(Engine.Errors);
 		}
 	}
@@ -125,6 +135,7 @@ public class MatchTests
 		{
 			server.Start();
 			Begin(port);
+			Results results = Camera.main.gameObject.AddComponent<Results>();
 			for (int i = 0; i < 3; i++) Rival(port, -1, -1, -1);
 			GameObject card = Commands.CurrentCard();
 			Engine.RunUntil(() => Time.time >= 2.9f + Play.Find<TimeBar>("Main Camera/TimeBar").seconds, 20);
@@ -154,6 +165,7 @@ public class MatchTests
 			Assert.False(Banner<YouWin>());
 			Assert.Null(GameObject.Find("Fireworks"));
 			Assert.True(Vector3.Distance(new Vector3(0, 0, 3.1f), GameObject.Find("FinalCameraPos").transform.position) < 0.001f);
+			Assert.Equal(1, results.count);
 			Assert.Empty(Engine.Errors);
 		}
 	}
@@ -200,6 +212,38 @@ public class MatchTests
 			Assert.Empty(Engine.Errors);
 		}
 		finally { dead.Stop(); }
+	}
+
+	[Fact]
+	public void SendsAndPollsThatRecoverCountTheirRetriesAfresh()
+	{
+		int port = Play.FreePort();
+		Server server = new Server(port);
+		server.Start();
+		try
+		{
+			NetHelper net = Begin(port);
+			for (int i = 0; i < 3; i++) Rival(port, i, 0, 4);
+			Assert.True(Wait(() => Named("RivalCard(Clone)").Length == 3));
+			// Six outages, each failing one send and one poll that their next tries get through.
+			for (int i = 0; i < 6; i++)
+			{
+				server.Dispose();
+				bool sent = false;
+				string got = null;
+				net.StartCoroutine(net.SendMessage("m" + i, () => sent = true));
+				net.StartCoroutine(net.ReciveMessage(m => got = m));
+				Wait(() => false, 0.5f);
+				server = new Server(port);
+				server.Start();
+				Assert.Equal(0, Post(port, "write", "r" + i)["errorCode"].AsInt);
+				Assert.True(Wait(() => sent && got != null));
+				Assert.Equal("r" + i, got);
+			}
+			Assert.DoesNotContain(SlideUnityActivity.Sent, s => s.Contains("5100"));
+			Assert.Empty(Engine.Errors);
+		}
+		finally { server.Dispose(); }
 	}
 
 	[Fact]

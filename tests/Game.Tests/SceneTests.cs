@@ -212,6 +212,11 @@ public class SceneTests : IDisposable
 		Assert.Equal(1, score.volume);
 		Sounds().PlaySound("show_score");
 		Assert.Equal(0, score.time);
+		pause.Stop();
+		Engine.Run(0.5f);
+		pause.Play();
+		Engine.Run(0.5f);
+		Assert.Equal(1, score.volume);
 
 		Sounds().SetSoundEnabled(false);
 		Sounds().PlaySound("won_game");
