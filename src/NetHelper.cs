@@ -59,7 +59,7 @@ public class NetHelper : MonoBehaviour
 	{
 		get
 		{
-			return (string)this.readJSON["gameSessionId"];
+			return this.readJSON["gameSessionId"];
 		}
 	}
 
@@ -67,7 +67,7 @@ public class NetHelper : MonoBehaviour
 	{
 		get
 		{
-			return (string)this.readJSON["clientHash"];
+			return this.readJSON["clientHash"];
 		}
 	}
 
@@ -107,7 +107,7 @@ public class NetHelper : MonoBehaviour
 	{
 		// Keeps loaded textures and attempt counters across scene changes. OnLevelWasLoaded
 		// depends on this to re-notify each new scene.
-		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 	}
 
 	public void Start()
@@ -117,25 +117,24 @@ public class NetHelper : MonoBehaviour
 
 	public void SetInitialCredentials(string info)
 	{
-		SimpleJSON.JSONClass jSONClass = (SimpleJSON.JSONClass)SimpleJSON.JSON.Parse(info);
-		this.readJSON = jSONClass;
+		this.readJSON = (SimpleJSON.JSONClass)SimpleJSON.JSON.Parse(info);
 		this.writeJSON = (SimpleJSON.JSONClass)SimpleJSON.JSON.Parse(info);
-		this.readMsgWSURL = (string)jSONClass["readMsgWSURL"];
-		this.writeMsgWSURL = (string)jSONClass["writeMsgWSURL"];
+		this.readMsgWSURL = this.readJSON["readMsgWSURL"];
+		this.writeMsgWSURL = this.readJSON["writeMsgWSURL"];
 		// The player's card picture is loaded by GameConfig.
-		base.StartCoroutine(this.LoadCardsTextures(null, (string)jSONClass["rivalCardImageURL"]));
-		base.StartCoroutine(this.LoadAvatarTextures((string)jSONClass["playerAvatarURL"], (string)jSONClass["rivalAvatarURL"]));
-		// ToString on a string node includes the quotes, hence the quoted literal. The (string)
-		// casts below give the bare value.
-		if (jSONClass["gameType"].ToString() == "\"slide_coins\"")
+		StartCoroutine(this.LoadCardsTextures(null, this.readJSON["rivalCardImageURL"]));
+		StartCoroutine(this.LoadAvatarTextures(this.readJSON["playerAvatarURL"], this.readJSON["rivalAvatarURL"]));
+		// ToString on a string node includes the quotes, hence the quoted literal. Read as a
+		// string, the node gives the bare value.
+		if (this.readJSON["gameType"].ToString() == "\"slide_coins\"")
 		{
-			SingletonMonoBehaviour<GameConfig>.Instance.SetConfigFromJSONCoins(jSONClass);
-			base.GetComponent<Init>().Initialize((string)jSONClass["gameType"]);
+			SingletonMonoBehaviour<GameConfig>.Instance.SetConfigFromJSONCoins(this.readJSON);
+			GetComponent<Init>().Initialize(this.readJSON["gameType"]);
 		}
 		else
 		{
-			SingletonMonoBehaviour<GameConfig>.Instance.SetConfigFromJSONChallenge(jSONClass);
-			base.GetComponent<Init>().Initialize((string)jSONClass["gameType"]);
+			SingletonMonoBehaviour<GameConfig>.Instance.SetConfigFromJSONChallenge(this.readJSON);
+			GetComponent<Init>().Initialize(this.readJSON["gameType"]);
 		}
 	}
 
@@ -259,11 +258,11 @@ public class NetHelper : MonoBehaviour
 		{
 			// Each retry starts a new coroutine and this one ends. That allows 5 retries after the
 			// first try, each after a 2 s wait.
-			if (this.sendAttempts < 5)
+			if (this.sendAttempts < MAX_SEND_ATTEMPTS)
 			{
 				this.sendAttempts++;
-				yield return new WaitForSeconds(2f);
-				base.StartCoroutine(this.SendPosition(position));
+				yield return new WaitForSeconds(ATTEMPT_TIME);
+				StartCoroutine(this.SendPosition(position));
 			}
 			else
 			{
@@ -277,10 +276,10 @@ public class NetHelper : MonoBehaviour
 			// attempt, including the last one after EndGame.
 			if (response["errorCode"].AsInt != 0)
 			{
-				if (this.sendAttempts < 5)
+				if (this.sendAttempts < MAX_SEND_ATTEMPTS)
 				{
 					this.sendAttempts++;
-					base.StartCoroutine(this.SendPosition(position));
+					StartCoroutine(this.SendPosition(position));
 				}
 				else
 				{
@@ -307,11 +306,11 @@ public class NetHelper : MonoBehaviour
 		yield return postRead;
 		if (!string.IsNullOrEmpty(postRead.error))
 		{
-			if (this.receiveAttempts < 5)
+			if (this.receiveAttempts < MAX_RECEIVE_ATTEMPTS)
 			{
 				this.receiveAttempts++;
-				yield return new WaitForSeconds(2f);
-				base.StartCoroutine(this.RecivePosition(callback));
+				yield return new WaitForSeconds(ATTEMPT_TIME);
+				StartCoroutine(this.RecivePosition(callback));
 			}
 			else
 			{
@@ -320,11 +319,11 @@ public class NetHelper : MonoBehaviour
 		}
 		else if (postRead.bytesDownloaded == 0)
 		{
-			if (this.receiveAttempts < 5)
+			if (this.receiveAttempts < MAX_RECEIVE_ATTEMPTS)
 			{
 				this.receiveAttempts++;
-				yield return new WaitForSeconds(2f);
-				base.StartCoroutine(this.RecivePosition(callback));
+				yield return new WaitForSeconds(ATTEMPT_TIME);
+				StartCoroutine(this.RecivePosition(callback));
 			}
 			else
 			{
@@ -337,24 +336,24 @@ public class NetHelper : MonoBehaviour
 			this.receiveAttempts = 0;
 			if (response["errorCode"].AsInt != 0)
 			{
-				if (response["errorCode"].AsInt == 5000)
+				if (response["errorCode"].AsInt == ErrorCodes.TIMEOUT)
 				{
 					// Code 5000 re-polls with no wait and no attempt counted, so polling continues
 					// for as long as the service keeps answering 5000.
-					base.StartCoroutine(this.RecivePosition(callback));
+					StartCoroutine(this.RecivePosition(callback));
 				}
 				else
 				{
-					if (response["errorCode"].AsInt == 5005)
+					if (response["errorCode"].AsInt == ErrorCodes.OPPONET_LEAVE_GAME)
 					{
 						this.ShowOpponentLeave();
 					}
-					SimpleJSON.JSONClass jSONClass = new SimpleJSON.JSONClass();
-					jSONClass["gameSessionId"] = this.GameSessionId;
-					jSONClass["clientHash"] = this.ClientHash;
-					jSONClass["errorCode"] = response["errorCode"];
-					jSONClass["displayMsg"] = response["displayMsg"];
-					SingletonMonoBehaviour<AndroidInterface>.Instance.EndGame(jSONClass.ToString());
+					SimpleJSON.JSONClass json = new SimpleJSON.JSONClass();
+					json["gameSessionId"] = this.GameSessionId;
+					json["clientHash"] = this.ClientHash;
+					json["errorCode"] = response["errorCode"];
+					json["displayMsg"] = response["displayMsg"];
+					SingletonMonoBehaviour<AndroidInterface>.Instance.EndGame(json.ToString());
 				}
 			}
 			else
@@ -379,16 +378,16 @@ public class NetHelper : MonoBehaviour
 	/// </summary>
 	public IEnumerator SendMessage(string message, Action callback)
 	{
-		this.writeJSON["message"] = "\"" + message.ToString() + "\"";
+		this.writeJSON["message"] = "\"" + message + "\"";
 		WWW postWrite = new WWW(this.writeMsgWSURL, Encoding.UTF8.GetBytes(this.writeJSON.ToString()));
 		yield return postWrite;
 		if (!string.IsNullOrEmpty(postWrite.error))
 		{
-			if (this.sendAttempts < 5)
+			if (this.sendAttempts < MAX_SEND_ATTEMPTS)
 			{
 				this.sendAttempts++;
-				yield return new WaitForSeconds(2f);
-				base.StartCoroutine(this.SendMessage(message, callback));
+				yield return new WaitForSeconds(ATTEMPT_TIME);
+				StartCoroutine(this.SendMessage(message, callback));
 			}
 			else
 			{
@@ -400,11 +399,11 @@ public class NetHelper : MonoBehaviour
 			SimpleJSON.JSONClass response = (SimpleJSON.JSONClass)SimpleJSON.JSON.Parse(Encoding.UTF8.GetString(postWrite.bytes));
 			if (response["errorCode"].AsInt != 0)
 			{
-				if (this.sendAttempts < 5)
+				if (this.sendAttempts < MAX_SEND_ATTEMPTS)
 				{
 					this.sendAttempts++;
-					yield return new WaitForSeconds(2f);
-					base.StartCoroutine(this.SendMessage(message, callback));
+					yield return new WaitForSeconds(ATTEMPT_TIME);
+					StartCoroutine(this.SendMessage(message, callback));
 				}
 				else
 				{
@@ -428,11 +427,11 @@ public class NetHelper : MonoBehaviour
 		yield return postRead;
 		if (!string.IsNullOrEmpty(postRead.error))
 		{
-			if (this.receiveAttempts < 5)
+			if (this.receiveAttempts < MAX_RECEIVE_ATTEMPTS)
 			{
 				this.receiveAttempts++;
-				yield return new WaitForSeconds(2f);
-				base.StartCoroutine(this.ReciveMessage(okCallback));
+				yield return new WaitForSeconds(ATTEMPT_TIME);
+				StartCoroutine(this.ReciveMessage(okCallback));
 			}
 			else
 			{
@@ -441,11 +440,11 @@ public class NetHelper : MonoBehaviour
 		}
 		else if (postRead.bytesDownloaded == 0)
 		{
-			if (this.receiveAttempts < 5)
+			if (this.receiveAttempts < MAX_RECEIVE_ATTEMPTS)
 			{
 				this.receiveAttempts++;
-				yield return new WaitForSeconds(2f);
-				base.StartCoroutine(this.ReciveMessage(okCallback));
+				yield return new WaitForSeconds(ATTEMPT_TIME);
+				StartCoroutine(this.ReciveMessage(okCallback));
 			}
 			else
 			{
@@ -458,22 +457,22 @@ public class NetHelper : MonoBehaviour
 			this.receiveAttempts = 0;
 			if (response["errorCode"].AsInt != 0)
 			{
-				if (response["errorCode"].AsInt == 5000)
+				if (response["errorCode"].AsInt == ErrorCodes.TIMEOUT)
 				{
-					base.StartCoroutine(this.ReciveMessage(okCallback));
+					StartCoroutine(this.ReciveMessage(okCallback));
 				}
 				else
 				{
-					if (response["errorCode"].AsInt == 5005)
+					if (response["errorCode"].AsInt == ErrorCodes.OPPONET_LEAVE_GAME)
 					{
 						this.ShowOpponentLeave();
 					}
-					SimpleJSON.JSONClass jSONClass = new SimpleJSON.JSONClass();
-					jSONClass["gameSessionId"] = this.GameSessionId;
-					jSONClass["clientHash"] = this.ClientHash;
-					jSONClass["errorCode"] = response["errorCode"];
-					jSONClass["displayMsg"] = response["displayMsg"];
-					SingletonMonoBehaviour<AndroidInterface>.Instance.EndGame(jSONClass.ToString());
+					SimpleJSON.JSONClass json = new SimpleJSON.JSONClass();
+					json["gameSessionId"] = this.GameSessionId;
+					json["clientHash"] = this.ClientHash;
+					json["errorCode"] = response["errorCode"];
+					json["displayMsg"] = response["displayMsg"];
+					SingletonMonoBehaviour<AndroidInterface>.Instance.EndGame(json.ToString());
 				}
 			}
 			else
@@ -514,21 +513,20 @@ public class NetHelper : MonoBehaviour
 
 	public void QuitGame()
 	{
-		SimpleJSON.JSONClass jSONClass = new SimpleJSON.JSONClass();
-		// Same value as USER_LEAVE_GAME. Unlike service errors, no session id or client hash is
-		// sent.
-		jSONClass["errorCode"].AsInt = 5101;
-		jSONClass["displayMsg"] = "User Leave Game";
-		SingletonMonoBehaviour<AndroidInterface>.Instance.EndGame(jSONClass.ToString());
+		SimpleJSON.JSONClass json = new SimpleJSON.JSONClass();
+		// Unlike service errors, no session id or client hash is sent.
+		json["errorCode"].AsInt = USER_LEAVE_GAME;
+		json["displayMsg"] = "User Leave Game";
+		SingletonMonoBehaviour<AndroidInterface>.Instance.EndGame(json.ToString());
 	}
 
 	public void ThrowNetworkError()
 	{
-		SimpleJSON.JSONClass jSONClass = new SimpleJSON.JSONClass();
-		// Same value as NETWORK_ERROR, sent once the retry limit is used up.
-		jSONClass["errorCode"].AsInt = 5100;
-		jSONClass["displayMsg"] = "Network Error";
-		SingletonMonoBehaviour<AndroidInterface>.Instance.EndGame(jSONClass.ToString());
+		SimpleJSON.JSONClass json = new SimpleJSON.JSONClass();
+		// Sent once the retry limit is used up.
+		json["errorCode"].AsInt = NETWORK_ERROR;
+		json["displayMsg"] = "Network Error";
+		SingletonMonoBehaviour<AndroidInterface>.Instance.EndGame(json.ToString());
 	}
 
 	private void ShowOpponentLeave()
