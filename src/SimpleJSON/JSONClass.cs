@@ -121,7 +121,7 @@ namespace SimpleJSON
 				// First throws when no entry holds aNode. The catch turns that into a null result.
 				KeyValuePair<string, JSONNode> keyValuePair = (from k in this.m_Dict
 				where k.Value == aNode
-				select k).First<KeyValuePair<string, JSONNode>>();
+				select k).First();
 				this.m_Dict.Remove(keyValuePair.Key);
 				result = aNode;
 			}
@@ -140,7 +140,6 @@ namespace SimpleJSON
 				{
 					yield return N.Value;
 				}
-				yield break;
 			}
 		}
 
@@ -150,13 +149,12 @@ namespace SimpleJSON
 			{
 				yield return N;
 			}
-			yield break;
 		}
 
 		public override string ToString()
 		{
 			string text = "{";
-			foreach (KeyValuePair<string, JSONNode> current in this.m_Dict)
+			foreach (KeyValuePair<string, JSONNode> entry in this.m_Dict)
 			{
 				// The text starts as "{" (length 1) and any entry makes it at least 4 long, so the
 				// separator goes only before the second and later entries.
@@ -164,8 +162,7 @@ namespace SimpleJSON
 				{
 					text += ", ";
 				}
-				string str = text;
-				text = str + "\"" + JSONNode.Escape(current.Key) + "\":" + current.Value.ToString();
+				text = text + "\"" + JSONNode.Escape(entry.Key) + "\":" + entry.Value.ToString();
 			}
 			text += "}";
 			return text;
@@ -174,7 +171,7 @@ namespace SimpleJSON
 		public override string ToString(string aPrefix)
 		{
 			string text = "{ ";
-			foreach (KeyValuePair<string, JSONNode> current in this.m_Dict)
+			foreach (KeyValuePair<string, JSONNode> entry in this.m_Dict)
 			{
 				// Same rule as ToString(), with the text starting as "{ " (length 2).
 				if (text.Length > 3)
@@ -182,8 +179,7 @@ namespace SimpleJSON
 					text += ", ";
 				}
 				text = text + "\n" + aPrefix + "   ";
-				string str = text;
-				text = str + "\"" + JSONNode.Escape(current.Key) + "\" : " + current.Value.ToString(aPrefix + "   ");
+				text = text + "\"" + JSONNode.Escape(entry.Key) + "\" : " + entry.Value.ToString(aPrefix + "   ");
 			}
 			text = text + "\n" + aPrefix + "}";
 			return text;
@@ -191,14 +187,13 @@ namespace SimpleJSON
 
 		public override void Serialize(BinaryWriter aWriter)
 		{
-			// Tag 2 marks an object. It is followed by the entry count, then each key and its
-			// node.
-			aWriter.Write((byte)2);
+			// The Class tag is followed by the entry count, then each key and its node.
+			aWriter.Write((byte)JSONBinaryTag.Class);
 			aWriter.Write(this.m_Dict.Count);
-			foreach (string current in this.m_Dict.Keys)
+			foreach (string key in this.m_Dict.Keys)
 			{
-				aWriter.Write(current);
-				this.m_Dict[current].Serialize(aWriter);
+				aWriter.Write(key);
+				this.m_Dict[key].Serialize(aWriter);
 			}
 		}
 	}

@@ -60,43 +60,43 @@ namespace SimpleJSON
 
 		public override void Serialize(BinaryWriter aWriter)
 		{
-			// Picks the first type that reproduces the stored text exactly, in the order int (4),
-			// float (7), double (5), bool (6), otherwise string (3). For example "12" is written
-			// as int when the int setter writes 12 back as "12".
-			JSONData jSONData = new JSONData(string.Empty);
-			jSONData.AsInt = this.AsInt;
-			if (jSONData.m_Data == this.m_Data)
+			// Picks the first type that reproduces the stored text exactly, in the order int,
+			// float, double, bool, otherwise string. For example "12" is written as int when the
+			// int setter writes 12 back as "12".
+			JSONData probe = new JSONData(string.Empty);
+			probe.AsInt = this.AsInt;
+			if (probe.m_Data == this.m_Data)
 			{
-				aWriter.Write((byte)4);
+				aWriter.Write((byte)JSONBinaryTag.IntValue);
 				aWriter.Write(this.AsInt);
 			}
 			else
 			{
-				jSONData.AsFloat = this.AsFloat;
-				if (jSONData.m_Data == this.m_Data)
+				probe.AsFloat = this.AsFloat;
+				if (probe.m_Data == this.m_Data)
 				{
-					aWriter.Write((byte)7);
+					aWriter.Write((byte)JSONBinaryTag.FloatValue);
 					aWriter.Write(this.AsFloat);
 				}
 				else
 				{
-					jSONData.AsDouble = this.AsDouble;
-					if (jSONData.m_Data == this.m_Data)
+					probe.AsDouble = this.AsDouble;
+					if (probe.m_Data == this.m_Data)
 					{
-						aWriter.Write((byte)5);
+						aWriter.Write((byte)JSONBinaryTag.DoubleValue);
 						aWriter.Write(this.AsDouble);
 					}
 					else
 					{
-						jSONData.AsBool = this.AsBool;
-						if (jSONData.m_Data == this.m_Data)
+						probe.AsBool = this.AsBool;
+						if (probe.m_Data == this.m_Data)
 						{
-							aWriter.Write((byte)6);
+							aWriter.Write((byte)JSONBinaryTag.BoolValue);
 							aWriter.Write(this.AsBool);
 						}
 						else
 						{
-							aWriter.Write((byte)3);
+							aWriter.Write((byte)JSONBinaryTag.Value);
 							aWriter.Write(this.m_Data);
 						}
 					}
