@@ -30,11 +30,7 @@ public class CardForScore : MonoBehaviour
 		{
 			// Uses ChallengeScoreManager, so ScoreManager must carry that component whenever
 			// points is assigned.
-			this.points.text = string.Concat(new object[]
-			{
-				"+",
-				GameObject.Find("ScoreManager").GetComponent<ChallengeScoreManager>().CalculateScore(this.score)
-			});
+			this.points.text = "+" + GameObject.Find("ScoreManager").GetComponent<ChallengeScoreManager>().CalculateScore(this.score);
 		}
 	}
 
@@ -52,7 +48,7 @@ public class CardForScore : MonoBehaviour
 		}
 		// Blocks repeat scoring for 0.5 s, so further contacts in that window add nothing.
 		this.cardEnabled = false;
-		base.Invoke("EnableCard", 0.5f);
+		Invoke("EnableCard", 0.5f);
 	}
 
 	private void EnableCard()

@@ -116,7 +116,7 @@ public class MultiplayerCard : Card
         // The final speed is clamped to maxSpeed.
         if (force.magnitude > maxSpeed)
             force = force.normalized * maxSpeed;
-        rigidbody.velocity = (force);
+        rigidbody.velocity = force;
         physicsControl.enabled = true;
         rigidbody.angularVelocity = -rotSpeed;
         gen.Invoke("NewCard", SPAW_NEXT_CARD_TIME);
@@ -134,7 +134,7 @@ public class MultiplayerCard : Card
         rigidbody.velocity = Vector3.zero;
         physicsControl.enabled = false;
         CardScoreEffect cse = (Instantiate(textPrefab, transform.position + new Vector3(0, 0.05f, 0), textPrefab.rotation) as Transform).GetComponent<CardScoreEffect>();
-        cse.SetScore(points, "player", (extraPoints != 0));
+        cse.SetScore(points, "player", extraPoints != 0);
     }
 
     public void PenalizeCard()

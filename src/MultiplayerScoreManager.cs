@@ -48,7 +48,7 @@ public class MultiplayerScoreManager : ScoreManager {
 		playerScore += pointsBeforeRound;
 		scoreIndicator.AddScore(pointsBeforeRound - extraPoints, extraPoints);
 		//Update UI
-		playerScoreUI.Number = (playerScore);
+		playerScoreUI.Number = playerScore;
 		
 		return pointsBeforeRound;
 	}
@@ -76,7 +76,7 @@ public class MultiplayerScoreManager : ScoreManager {
 		
 		rivalScore += pointsBeforeRound;
 		//Update UI
-		rivalScoreUI.Number = (rivalScore);
+		rivalScoreUI.Number = rivalScore;
 		
 		rivalCards++;
 		

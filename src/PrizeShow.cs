@@ -5,9 +5,6 @@ public class PrizeShow : MonoBehaviour {
 	TextMesh text;
 	Animator animator;
 
-	public PrizeShow() {
-	}
-
 	public void Awake() {
 		text = transform.Find("Text").GetComponent<TextMesh>();
 		animator = transform.Find("Text").GetComponent<Animator>();

@@ -2,18 +2,14 @@ using UnityEngine;
 
 public class ReferenceObjectDistance : MonoBehaviour
 {
-	public ReferenceObjectDistance()
-	{
-	}
-
 	public void Start()
 	{
 		// Stops per-frame callbacks. GetPosition still works because it only reads the transform.
-		base.enabled = false;
+		enabled = false;
 	}
 
 	public float GetPosition()
 	{
-		return base.transform.position.z;
+		return transform.position.z;
 	}
 }

@@ -8,10 +8,6 @@ public class RivalCard : MonoBehaviour
 
 	private MultiplayerScoreManager score;
 
-	public RivalCard()
-	{
-	}
-
 	private void Awake()
 	{
 		this.score = GameObject.Find("ScoreManager").GetComponent<MultiplayerScoreManager>();
@@ -28,11 +24,11 @@ public class RivalCard : MonoBehaviour
 	/// </summary>
 	public void ShowScore()
 	{
-		int extra = GameObject.Find("ExtraPointCheck").GetComponent<ExtraPointCheck>().CheckExtraPoint(base.transform.position);
-		int score = this.score.AddRivalScore(base.transform.position, extra);
+		int extra = GameObject.Find("ExtraPointCheck").GetComponent<ExtraPointCheck>().CheckExtraPoint(transform.position);
+		int score = this.score.AddRivalScore(transform.position, extra);
 		// The score text appears 0.05 units above the card.
-		this.cse = ((Transform)UnityEngine.Object.Instantiate(this.textPrefab, base.transform.position + new Vector3(0f, 0.05f, 0f), this.textPrefab.rotation)).GetComponent<CardScoreEffect>();
-		base.gameObject.GetComponent<CardAutoShootEffect>().ShowCard();
+		this.cse = ((Transform)Instantiate(this.textPrefab, transform.position + new Vector3(0f, 0.05f, 0f), this.textPrefab.rotation)).GetComponent<CardScoreEffect>();
+		gameObject.GetComponent<CardAutoShootEffect>().ShowCard();
 		this.cse.SetScore(score, "rival", false);
 	}
 }

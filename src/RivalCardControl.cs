@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -48,17 +47,17 @@ public class RivalCardControl : MonoBehaviour
 		}
 		else if (position != Vector3.zero)
 		{
-			Transform transform = (Transform)UnityEngine.Object.Instantiate(this.cardPrefab, position, this.cardPrefab.rotation);
+			Transform card = (Transform)Instantiate(this.cardPrefab, position, this.cardPrefab.rotation);
 			if (this.rivalCardTexture != null)
 			{
 				// Cards made before the texture arrives are kept in cards and painted by
 				// OnRivalCardTextureLoaded. Setting sharedMaterial changes every card that shares
 				// it.
-				transform.renderer.sharedMaterial.mainTexture = this.rivalCardTexture;
+				card.renderer.sharedMaterial.mainTexture = this.rivalCardTexture;
 			}
 			else
 			{
-				this.cards.Add(transform);
+				this.cards.Add(card);
 			}
 		}
 		this.deckSize--;
@@ -90,11 +89,11 @@ public class RivalCardControl : MonoBehaviour
 	public void OnRivalCardTextureLoaded()
 	{
 		this.rivalCardTexture = GameObject.Find("NetHelper").GetComponent<NetHelper>().RivalCardTexture;
-		foreach (Transform current in this.cards)
+		foreach (Transform card in this.cards)
 		{
 			// Unity's material gives each card its own copy, unlike the sharedMaterial used for
 			// later cards.
-			current.renderer.material.mainTexture = this.rivalCardTexture;
+			card.renderer.material.mainTexture = this.rivalCardTexture;
 		}
 	}
 }
