@@ -15,9 +15,9 @@ public class UIHeightIndicator : MonoBehaviour
 
     public void Update()
     {
-        // Dividing by 0.5 maps a height of 0.5 to a full slider, assuming the slider's default 0
-        // to 1 range.
-        slider.value = CardShootHeigth.Instance.GetValue() / 0.5f;
+        // Dividing by MAX_VALUE maps the highest height to a full slider, assuming the slider's
+        // default 0 to 1 range.
+        slider.value = CardShootHeigth.Instance.GetValue() / CardShootHeigth.MAX_VALUE;
     }
 
     public void Hide()

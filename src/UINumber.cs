@@ -6,19 +6,19 @@ using UnityEngine;
 public class UINumber : MonoBehaviour
 {
     public string prefix;
-    UnityEngine.UI.Text score;
+    UnityEngine.UI.Text text;
 
     private void Awake()
     {
-        score = GetComponent<UnityEngine.UI.Text>();
+        text = GetComponent<UnityEngine.UI.Text>();
     }
 
     public int Number
     {
         set
         {
-            // Needs Awake to have run first, or score is null.
-            score.text = this.prefix + value;
+            // Needs Awake to have run first, or text is null.
+            text.text = this.prefix + value;
         }
     }
 

@@ -36,10 +36,10 @@ public class UIOptions : MonoBehaviour
 
         // Panel width is 40% of screen width and the button width 70% of that, e.g. 1080 px gives
         // 432 and 302.4.
-        float heigth = Screen.width * 0.4f;
-        float width = heigth * 0.7f;
+        float windowWidth = Screen.width * 0.4f;
+        float width = windowWidth * 0.7f;
 
-        float dist = heigth * 0.06f;
+        float dist = windowWidth * 0.06f;
 
         // Each button keeps its texture's width ratio to the options texture, so relative sizes
         // survive any screen size.
@@ -50,7 +50,7 @@ public class UIOptions : MonoBehaviour
         // Heights preserve each texture's aspect ratio; the 1.0f forces float division of the
         // integer texture sizes.
         float defHeigth = width * (optionTex.height * 1.0f) / optionTex.width;
-        float winHeigth = heigth * (windowTex.height * 1.0f) / windowTex.width;
+        float winHeigth = windowWidth * (windowTex.height * 1.0f) / windowTex.width;
         float soundHeight = soundOffWidth * (soundOnTex.height * 1.0f) / soundOnTex.width;
         float resetHeight = resetWidth * (resetAcelTex.height * 1.0f) / resetAcelTex.width;
         float quitHeigth = quitWidth * (quitTex.height * 1.0f) / quitTex.width;
@@ -73,7 +73,7 @@ public class UIOptions : MonoBehaviour
 
         window = new UIWindow(WINDOW_UP_POSITION, WINDOW_DOWN_POSITION);
         window.texture = windowTex;
-		window.SetWidth(heigth);
+		window.SetWidth(windowWidth);
 		window.SetPosition(Screen.width/2, WINDOW_UP_POSITION);
 		
 		option = new UIButton(true);
